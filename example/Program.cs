@@ -1,6 +1,7 @@
 // The start: does for the game's scripts what the Unity editor and player would. It builds the two scenes in code,
 // runs frames of 0.02 s with the keys typed on standard input and delivers the contacts that physics would report.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -60,13 +61,14 @@ public static class Program
     public static GameObject Find(string name) =>
         name == "Player" ? player.gameObject : name == "PlayerB" ? playerB.gameObject : throw new ArgumentException(name);
 
-    public static GameObject FloorWithTag(string tag) =>
-        Enumerable.Range(0, floorManager.transform.childCount).Select(i => floorManager.transform.GetChild(i).gameObject).First(f => f.tag == tag);
+    static IEnumerable<GameObject> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject);
+
+    public static GameObject FloorWithTag(string tag) => Children(floorManager.transform).First(f => f.tag == tag);
 
     public static Collision2D Contact(GameObject other, float normalY) =>
         new Collision2D { gameObject = other, contacts = new[] { new ContactPoint2D { normal = new Vector2(0, normalY) } } };
 
-    public static int Lit(GameObject bar) => Enumerable.Range(0, bar.transform.childCount).Count(i => bar.transform.GetChild(i).gameObject.activeSelf);
+    public static int Lit(GameObject bar) => Children(bar.transform).Count(c => c.activeSelf);
 
     public static string Status() => rule != null
         ? $"time {Time.timeScale} | rule {Shown(rule.RuleButton)}"

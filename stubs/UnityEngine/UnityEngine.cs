@@ -186,7 +186,7 @@ namespace UnityEngine
             Input.held = held;
             Input.down = down;
             Time.deltaTime = seconds * Time.timeScale;
-            foreach (var b in objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray())
+            foreach (var b in objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray())
             {
                 if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
                 if (!b.started)
