@@ -40,10 +40,10 @@ public class JobTests
         Program.Do("0.1 " + jump);
         Assert.Equal(start.y + 1, body.position.y, 3);
         Program.Do("0.02 R");
-        Assert.Equal(new Vector3(0, 0.02f, 0), body.position);
+        Assert.Equal(new Vector3(0, 1, 0), body.position);
         Time.timeScale = 0;
         Program.Do("1 " + right);
-        Assert.Equal(new Vector3(0, 0.02f, 0), body.position);
+        Assert.Equal(new Vector3(0, 1, 0), body.position);
     }
 
     [Fact]

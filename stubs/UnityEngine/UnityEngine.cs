@@ -10,10 +10,7 @@ namespace UnityEngine
 {
     public record struct Vector2(float x, float y);
 
-    public record struct Vector3(float x, float y, float z)
-    {
-        public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);
-    }
+    public record struct Vector3(float x, float y, float z);
 
     public enum KeyCode { A, D, R, Space, Return, LeftArrow, RightArrow, UpArrow }
 

@@ -111,7 +111,7 @@ public class PlayerB : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.R))
         {
-            transform.position = new Vector3(0, 1, 0) * Time.deltaTime;
+            transform.position = new Vector3(0, 1, 0);
             Debug.Log("リセット");
         }
 
