@@ -15,7 +15,7 @@ public class PlayerB : MonoBehaviour
     //スコア読み込みのテキスト表示
     public Text scoreText;
 
-    //スコア変数、スコアカウentプラス、スコアテキスト
+    //スコア変数、スコアカウントプラス、スコアテキスト
     private int score;
 
     private float scoreTime;
