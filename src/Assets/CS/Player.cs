@@ -83,7 +83,7 @@ public class Player : MonoBehaviour
         {
             //スコアの処理、２秒ごとに1プラスで増える
             score = score + 1;
-            scoreText.text = "地下 " + (score).ToString("0000") + " 階";
+            scoreText.text = "地下 " + score.ToString("0000") + " 階";
             scoreTime = 0;
         }
         

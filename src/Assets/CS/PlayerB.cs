@@ -80,7 +80,7 @@ public class PlayerB : MonoBehaviour
         if (scoreTime > 2)
         {
             score = score + 1;
-            scoreText.text = "地下 " + (score).ToString("0000") + " 階";
+            scoreText.text = "地下 " + score.ToString("0000") + " 階";
             scoreTime = 0;
         }
 
